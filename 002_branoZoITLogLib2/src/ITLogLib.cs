@@ -1,0 +1,247 @@
+using System;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Reflection;
+
+namespace branoZo.ITLogLib2
+{
+	/// <summary>
+	/// Flags enum with one bit per level, so levels can be combined: LEVEL_ERROR | LEVEL_WARNING
+	/// gives 0x0006.
+	/// </summary>
+	[Flags]
+	public enum ITLogLevel
+	{
+		LEVEL_ALARM		= 0x0008,
+		LEVEL_ERROR		= 0x0004,
+		LEVEL_WARNING	= 0x0002,
+		LEVEL_INFO		= 0x0001,
+	};
+
+	/// <summary>
+	/// Opaque image of a native object. Size=16 must match the native layout, because the managed
+	/// side only ever handles it by pointer.
+	/// </summary>
+	[NativeCppClass]
+	[StructLayout(LayoutKind.Sequential, Size=16)]
+	internal struct CCStrStream
+	{
+		/// <summary>
+		/// Assignment and destruction are delegated to native code so the native copy and cleanup
+		/// rules are kept.
+		/// </summary>
+		[SpecialName]
+		public static unsafe void op_Assign(CCStrStream* pThis, CCStrStream* pOther)
+		{
+			NativeMethodsITLogLib2.CCStrStream_AssignOperator(pThis, pOther);
+		}
+		[SpecialName]
+		public static unsafe void Destruct(CCStrStream* pThis)
+		{
+			NativeMethodsITLogLib2.CCStrStream_Destructor(pThis);
+		}
+	}
+
+	[NativeCppClass]
+	[StructLayout(LayoutKind.Sequential, Size=8)]
+	unsafe public struct ITLogMsgX
+	{
+	}
+
+	[NativeCppClass]
+	[StructLayout(LayoutKind.Sequential)]
+	internal struct StdString
+	{
+	}
+
+	public partial class ITOutputLogChannel
+	{
+		string m_Name;
+
+		/// <summary>
+		/// U1 marshals the bool as a single byte to match the native bool.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool QuickLog(string Module, string Case, string Text) => QuickLog(Module, Case, Text, ITLogLevel.LEVEL_INFO);
+
+		public ITLogMsg CreateLogMsg(string Module, string Case) => CreateLogMsg(Module, Case, ITLogLevel.LEVEL_INFO);
+
+		public ITLogMsg CreateLogMsg(string Module, string Case, ITLogLevel LogLevel)
+		{
+			// Messages created here carry this channel's name, so they are routed to this channel.
+			string ChannelName = m_Name;
+			return new ITLogMsg(Module, Case, LogLevel, ChannelName);
+		}
+
+		unsafe StdString* m_pNameAsCxxString;
+
+		/// <summary>
+		/// The native side identifies channels by the C string of the name held in
+		/// m_pNameAsCxxString.
+		/// </summary>
+		public unsafe string CurrentLogFile =>
+			new string(NativeMethodsITLogLib2.ITOutputLogChannel_CurrentLogFile(NativeMethodsITLogLib2.StdString_CStr(m_pNameAsCxxString)));
+
+		public string Name => m_Name;
+
+		public unsafe bool IsOpen =>
+			NativeMethodsITLogLib2.ITOutputLogChannel_IsOpen(NativeMethodsITLogLib2.StdString_CStr(m_pNameAsCxxString));
+
+		unsafe sbyte* GetNameAsSzStr() => NativeMethodsITLogLib2.StdString_CStr(m_pNameAsCxxString);
+	}
+
+	public class ITLogLib
+	{
+		private ITLogLib(){}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool Deinitialize() => NativeMethodsITLogLib2.iTLogLib_Deinitialize();
+
+		public static bool IsInitialized => NativeMethodsITLogLib2.iTLogLib_IsInitialized();
+
+		/// <summary>
+		/// new string(sbyte*) copies the native bytes up to the first zero, using the system ANSI
+		/// code page.
+		/// </summary>
+		public static unsafe string ConfigFile =>
+			new string(NativeMethodsITLogLib2.ITLogLib_ConfigFile());
+
+		public static unsafe string LastErrorDescription =>
+			new string(NativeMethodsITLogLib2.ITLogLib_LastErrorDescription());
+
+		public static short LastErrorCode =>
+			NativeMethodsITLogLib2.ITLogLib_LastErrorCode();
+	}
+
+	public partial class ITLogMsg : IDisposable
+	{
+		unsafe ITLogMsgX* m_pLogMsgCxx;
+
+		/// <summary>
+		/// Every constructor allocates the native object first, because Create and all other
+		/// members work through m_pLogMsgCxx.
+		/// </summary>
+		public ITLogMsg(string Module, string Case, ITLogLevel LogLevel, string LogChannelName)
+		{
+			InternalCreateCxxObj();
+			Create(Module, Case, LogLevel, LogChannelName);
+		}
+		public ITLogMsg(string Module, string Case, ITLogLevel LogLevel) 
+		{
+			InternalCreateCxxObj();
+			Create(Module, Case, LogLevel);
+		}
+		public ITLogMsg(string Module, string Case) 
+		{
+			InternalCreateCxxObj();
+			Create(Module, Case);
+		}
+		/// <summary>
+		/// Leaves the message without module or case, so Create must be called before use.
+		/// </summary>
+		public ITLogMsg() 
+		{
+			InternalCreateCxxObj();
+		}
+
+		/// <summary>
+		/// Disposing sends the message, so a using block sends it when the block exits.
+		/// </summary>
+		public virtual unsafe void Dispose() => NativeMethodsITLogLib2.ITLogMsg_Send(m_pLogMsgCxx);
+
+		unsafe private void InternalCreateCxxObj()
+		{
+			// Allocates exactly the 8 bytes declared for ITLogMsgX.
+			ITLogMsgX* pNewUnsafeITLogMsg = (ITLogMsgX*)NativeMethodsITLogLib2.@new(8u);
+			// Stays false only if the native constructor throws, so the finally block frees the
+			// raw memory only in that case.
+			bool bConstructed = false;
+			ITLogMsgX* pObj;
+			try
+			{
+				if(pNewUnsafeITLogMsg != null)
+				{
+					pObj = NativeMethodsITLogLib2.ITLogMsg_ctor(pNewUnsafeITLogMsg);
+				}
+				else
+				{
+					// A failed allocation leaves m_pLogMsgCxx null rather than throwing.
+					pObj = null;
+				}
+				bConstructed = true;
+			}
+			finally
+			{
+				if(!bConstructed)
+				{
+					NativeMethodsITLogLib2.delete((void*)pNewUnsafeITLogMsg);
+				}
+			}
+			m_pLogMsgCxx = pObj;
+		}
+
+		/// <summary>
+		/// The overloads without a copy flag default it to false. The fourth argument is always
+		/// false here.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, float f, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText) => AddParam(Name, f, CopyValueToMsgText, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, float f) => AddParam(Name, f, false, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, double d, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText) => AddParam(Name, d, CopyValueToMsgText, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, double d) => AddParam(Name, d, false, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, int i, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText) => AddParam(Name, i, CopyValueToMsgText, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, int i) => AddParam(Name, i, false, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, sbyte c, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText) => AddParam(Name, c, CopyValueToMsgText, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, sbyte c) => AddParam(Name, c, false, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, string Value, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText) => AddParam(Name, Value, CopyValueToMsgText, false);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, string Value) => AddParam(Name, Value, false, false);
+
+		public unsafe bool WillBeLogged => NativeMethodsITLogLib2.ITLogMsg_WillBeLogged(m_pLogMsgCxx);
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Cancel() => NativeMethodsITLogLib2.ITLogMsg_Cancel(m_pLogMsgCxx);
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Send() => NativeMethodsITLogLib2.ITLogMsg_Send(m_pLogMsgCxx);
+
+		public unsafe void AddLogLevel(ITLogLevel Level) => NativeMethodsITLogLib2.ITLogMsg_AddLogLevel(m_pLogMsgCxx, Level);
+
+		public unsafe ITLogLevel LogLevel
+		{
+			get => NativeMethodsITLogLib2.ITLogMsg_LogLevel(m_pLogMsgCxx);
+			set => NativeMethodsITLogLib2.ITLogMsg_SetLogLevel(m_pLogMsgCxx, value);
+		}
+
+		/// <summary>
+		/// Each getter returns a managed copy, so the string stays valid after the native message
+		/// changes.
+		/// </summary>
+		public unsafe string LogChannelName =>
+			new string(NativeMethodsITLogLib2.ITLogMsg_GetLogChannelName(m_pLogMsgCxx));
+
+		public unsafe string Text =>
+			new string(NativeMethodsITLogLib2.ITLogMsg_GetText(m_pLogMsgCxx));
+
+		public unsafe string Case =>
+			new string(NativeMethodsITLogLib2.ITLogMsg_GetCase(m_pLogMsgCxx));
+
+		public unsafe string Module =>
+			new string(NativeMethodsITLogLib2.ITLogMsg_GetModule(m_pLogMsgCxx));
+
+		public unsafe string TimeAsString =>
+			new string(NativeMethodsITLogLib2.ITLogMsg_TimeAsString(m_pLogMsgCxx));
+
+		public unsafe bool IsNullLogMsg =>
+			NativeMethodsITLogLib2.ITLogMsg_IsNull(m_pLogMsgCxx);
+	}
+}
