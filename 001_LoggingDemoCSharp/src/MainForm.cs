@@ -571,6 +571,7 @@ namespace LoggingDemoCSharp
 			this.ClientSize = new System.Drawing.Size(576, 595);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {																  this.GroupBox5, this.GroupBox2, this.GroupBox10, this.GroupBox7, this.GroupBox1, this.GroupBox6, this.GroupBox8});
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+			this.KeyPreview = true;
 			this.Menu = this.MainMenu1;
 			this.Name = "MainForm";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -801,7 +802,7 @@ namespace LoggingDemoCSharp
 			{
 				if (!ITLogLib.QuickLog(TestModule, TestCase, 
 										i.ToString(), // log message text
-                                        ITLogLevel.Normal, // log level
+                                        ITLogLevel.LEVEL_INFO, // log level
                                         SelLogChannelName))
 				{
 					MsgBoxForFailedMethodCall("QuickLog");
@@ -893,7 +894,7 @@ namespace LoggingDemoCSharp
 			{
 				ITLogMsg msg = new ITLogMsg(TestModule,
                                             TestCase, 
-											ITLogLevel.Normal, 
+											ITLogLevel.LEVEL_INFO, 
 											SelLogChannelName);
 
 				// The finally block makes Send run even if Add throws, unless the checkbox asks to
@@ -930,7 +931,7 @@ namespace LoggingDemoCSharp
 				// create message handle data structures
 				msg.Create(TestModule,
                            TestCase, 
-						   ITLogLevel.Normal, 
+						   ITLogLevel.LEVEL_INFO, 
 						   SelLogChannelName);
 
 				// This is string concatenation, so i = 3 gives "3\r\n" and the first parameter
@@ -960,7 +961,7 @@ namespace LoggingDemoCSharp
 			// after the loop.
 			if (bSuccess)
 			{
-				MsgBoxForFailedMethodCall("AddParm");
+				MsgBoxForFailedMethodCall("AddParam");
 			}
 		}
 
@@ -1064,7 +1065,7 @@ namespace LoggingDemoCSharp
 				{
 					if (!ITLogLib.QuickLog(TestModule, TestCase, 
                                            i.ToString(),
-                                           ITLogLevel.Normal, 
+                                           ITLogLevel.LEVEL_INFO, 
                                            SelLogChannelName))
 					{
 						MsgBoxForFailedMethodCall("QuickLog");
@@ -1075,7 +1076,7 @@ namespace LoggingDemoCSharp
 				{
 					ITLogMsg msg = new ITLogMsg(TestModule,
                                                 TestCase, 
-								                ITLogLevel.Normal, 
+								                ITLogLevel.LEVEL_INFO, 
 								                SelLogChannelName);
 
 					msg.Add(i);
@@ -1095,7 +1096,7 @@ namespace LoggingDemoCSharp
             // before Deinitialize.
             ITLogLib.QuickLog(TestModule, TestCase,
                               "Last message before deinitialization and exit.",
-                              ITLogLevel.Normal,
+                              ITLogLevel.LEVEL_INFO,
                               SelLogChannelName);
 
 			// Before being able to exit ITLogLib has to be shutdown. During shut down ITLogLib processes 

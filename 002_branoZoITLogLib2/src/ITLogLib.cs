@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -59,11 +60,21 @@ namespace branoZo.ITLogLib2
 	{
 		string m_Name;
 
+		internal unsafe ITOutputLogChannel(string Name)
+		{
+			m_Name = Name;
+			m_pNameAsCxxString = NativeMethodsITLogLib2.StdString_FromSzStr(Name);
+		}
+
 		/// <summary>
 		/// U1 marshals the bool as a single byte to match the native bool.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool QuickLog(string Module, string Case, string Text) => QuickLog(Module, Case, Text, ITLogLevel.LEVEL_INFO);
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool QuickLog(string Module, string Case, string Text, ITLogLevel LogLevel) =>
+			NativeMethodsITLogLib2.ITLogLib_QuickLog(Module, Case, Text, LogLevel, GetNameAsSzStr());
 
 		public ITLogMsg CreateLogMsg(string Module, string Case) => CreateLogMsg(Module, Case, ITLogLevel.LEVEL_INFO);
 
@@ -94,6 +105,44 @@ namespace branoZo.ITLogLib2
 	public class ITLogLib
 	{
 		private ITLogLib(){}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool Initialize(string AppName, string CfgFile, string LicenseKey) =>
+			NativeMethodsITLogLib2.ITLogLib_Initialize(AppName, CfgFile, LicenseKey);
+
+		/// <summary>
+		/// Returns null when the channel can't be opened; LastErrorCode tells why.
+		/// </summary>
+		public static ITOutputLogChannel OpenLogChannel(string LogChannelName) =>
+			NativeMethodsITLogLib2.ITLogLib_OpenLogChannel(LogChannelName) ? new ITOutputLogChannel(LogChannelName) : null;
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool CloseLogChannel(string LogChannelName) =>
+			NativeMethodsITLogLib2.ITLogLib_CloseLogChannel(LogChannelName);
+
+		/// <summary>
+		/// Returns the channel when ITLogLib is initialized and the channel is open, else null.
+		/// </summary>
+		public static ITOutputLogChannel get_LogChannel(string LogChannelName)
+		{
+			ITOutputLogChannel LogChannel = new ITOutputLogChannel(LogChannelName);
+			return LogChannel.IsOpen ? LogChannel : null;
+		}
+
+		/// <summary>
+		/// Output to a closed channel is thrown away silently; only an uninitialized library
+		/// fails.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool QuickLog(string Module, string Case, string Text, ITLogLevel LogLevel, string LogChannelName) =>
+			NativeMethodsITLogLib2.ITLogLib_QuickLog(Module, Case, Text, LogLevel, LogChannelName);
+
+		/// <summary>
+		/// Opens the file with its associated program, without waiting for it.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool RunApplication(string FileName) =>
+			NativeMethodsITLogLib2.ITLogLib_RunApplication(FileName);
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public static bool Deinitialize() => NativeMethodsITLogLib2.iTLogLib_Deinitialize();
@@ -146,6 +195,36 @@ namespace branoZo.ITLogLib2
 		}
 
 		/// <summary>
+		/// A message still pending when the object is collected is sent here, so a forgotten
+		/// Send reaches the log at the next garbage collection.
+		/// </summary>
+		unsafe ~ITLogMsg()
+		{
+			if(!IsNullLogMsg)
+			{
+				Send();
+			}
+			NativeMethodsITLogLib2.ITLogMsg_dtor(m_pLogMsgCxx);
+			NativeMethodsITLogLib2.delete((void*)m_pLogMsgCxx);
+		}
+
+		/// <summary>
+		/// Starts the message afresh: text and parameters of an earlier message are dropped.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Create(string Module, string Case, ITLogLevel LogLevel, string LogChannelName) =>
+			NativeMethodsITLogLib2.ITLogMsg_Create(m_pLogMsgCxx, Module, Case, LogLevel, LogChannelName);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool Create(string Module, string Case, ITLogLevel LogLevel) => Create(Module, Case, LogLevel, "StdLog");
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool Create(string Module, string Case) => Create(Module, Case, ITLogLevel.LEVEL_INFO);
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Add(string Text) => NativeMethodsITLogLib2.ITLogMsg_Add(m_pLogMsgCxx, Text);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool Add(int i) => Add(i.ToString());
+
+		/// <summary>
 		/// Disposing sends the message, so a using block sends it when the block exits.
 		/// </summary>
 		public virtual unsafe void Dispose() => NativeMethodsITLogLib2.ITLogMsg_Send(m_pLogMsgCxx);
@@ -180,6 +259,29 @@ namespace branoZo.ITLogLib2
 			}
 			m_pLogMsgCxx = pObj;
 		}
+
+		/// <summary>
+		/// The parameter always goes with the message. CopyValueToMsgText and CopyNameToMsgText
+		/// add its value, its name, or both as Name=Value to the message text as well.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool AddParam(string Name, string Value, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText, [MarshalAs(UnmanagedType.U1)] bool CopyNameToMsgText) =>
+			NativeMethodsITLogLib2.ITLogMsg_AddParam(m_pLogMsgCxx, Name, Value, CopyValueToMsgText, CopyNameToMsgText);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, float f, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText, [MarshalAs(UnmanagedType.U1)] bool CopyNameToMsgText) =>
+			AddParam(Name, f.ToString(CultureInfo.InvariantCulture), CopyValueToMsgText, CopyNameToMsgText);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, double d, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText, [MarshalAs(UnmanagedType.U1)] bool CopyNameToMsgText) =>
+			AddParam(Name, d.ToString(CultureInfo.InvariantCulture), CopyValueToMsgText, CopyNameToMsgText);
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, int i, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText, [MarshalAs(UnmanagedType.U1)] bool CopyNameToMsgText) =>
+			AddParam(Name, i.ToString(CultureInfo.InvariantCulture), CopyValueToMsgText, CopyNameToMsgText);
+		/// <summary>
+		/// The sbyte is a native char: its value is the character.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool AddParam(string Name, sbyte c, [MarshalAs(UnmanagedType.U1)] bool CopyValueToMsgText, [MarshalAs(UnmanagedType.U1)] bool CopyNameToMsgText) =>
+			AddParam(Name, ((char)(byte)c).ToString(), CopyValueToMsgText, CopyNameToMsgText);
 
 		/// <summary>
 		/// The overloads without a copy flag default it to false. The fourth argument is always
