@@ -605,6 +605,7 @@ namespace LoggingDemoCSharp
 			AboutForm aboutForm = new AboutForm();
 
 			aboutForm.ShowDialog(this);
+			aboutForm.Dispose();
 		}
 
 		private void MainForm_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -657,9 +658,9 @@ namespace LoggingDemoCSharp
 		private void TransferPendingLogMsgsToITLogLib()
 		{
 			GC.Collect();
-			// GC.Collect only starts collection and does not wait for finalizers, so the sleep
-			// gives the finalizer thread time to hand unsent ITLogMsg objects to ITLogLib. Half a
-			// second is a wait, not a guarantee that every object has been finalized.
+			// GC.Collect only starts collection and does not wait for finalizers, so this waits
+			// until the finalizer thread has handed every unsent ITLogMsg object to ITLogLib.
+			GC.WaitForPendingFinalizers();
 			Thread.Sleep(WAIT_PERIOD_FOR_LOGMSG_FINALIZATION_IN_MS);
 		}
 
