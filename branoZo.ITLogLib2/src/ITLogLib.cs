@@ -145,9 +145,9 @@ namespace branoZo.ITLogLib2
 			NativeMethodsITLogLib2.ITLogLib_RunApplication(FileName);
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static bool Deinitialize() => NativeMethodsITLogLib2.iTLogLib_Deinitialize();
+		public static bool Deinitialize() => NativeMethodsITLogLib2.ITLogLib_Deinitialize();
 
-		public static bool IsInitialized => NativeMethodsITLogLib2.iTLogLib_IsInitialized();
+		public static bool IsInitialized => NativeMethodsITLogLib2.ITLogLib_IsInitialized();
 
 		/// <summary>
 		/// new string(sbyte*) copies the native bytes up to the first zero, using the system ANSI

@@ -56,7 +56,7 @@ namespace branoZo.ITLogLib2
 			// Sends any pending message before deinitializing. Deinitializing shuts down the whole
 			// library, not just this listener.
 			NativeMethodsITLogLib2.ITLogMsg_Send(m_pLogMsgCxx);
-			NativeMethodsITLogLib2.iTLogLib_Deinitialize();
+			NativeMethodsITLogLib2.ITLogLib_Deinitialize();
 		}
 	}
 }

@@ -29,10 +29,10 @@ namespace branoZo.ITLogLib2
 		public static extern bool ITLogLib_Initialize(string AppName, string CfgFile, string LicenseKey);
 		[DllImport(ITLogLibDll)]
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static extern bool iTLogLib_Deinitialize();
+		public static extern bool ITLogLib_Deinitialize();
 		[DllImport(ITLogLibDll)]
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static extern bool iTLogLib_IsInitialized();
+		public static extern bool ITLogLib_IsInitialized();
 		[DllImport(ITLogLibDll)]
 		public static extern unsafe sbyte* ITLogLib_ConfigFile();
 		[DllImport(ITLogLibDll)]

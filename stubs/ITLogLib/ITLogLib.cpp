@@ -227,7 +227,7 @@ EXPORT bool ITLogLib_Initialize(const char* AppName, const char* CfgFile, const 
 	return true;
 }
 
-EXPORT bool iTLogLib_Deinitialize()
+EXPORT bool ITLogLib_Deinitialize()
 {
 	std::lock_guard<std::mutex> Lock(g_Mutex);
 	if (!g_bInitialized)
@@ -238,7 +238,7 @@ EXPORT bool iTLogLib_Deinitialize()
 	return true;
 }
 
-EXPORT bool iTLogLib_IsInitialized()
+EXPORT bool ITLogLib_IsInitialized()
 {
 	std::lock_guard<std::mutex> Lock(g_Mutex);
 	return g_bInitialized;
