@@ -775,13 +775,10 @@ namespace LoggingDemoCSharp
 
 		private void buttonCloseCurLogChannel_Click(object sender, System.EventArgs e)
 		{
-			bool success;
-
 			// makes sure that logmessages pending for the closed channel are not thrown away
 			TransferPendingLogMsgsToITLogLib();
 
-			success = ITLogLib.CloseLogChannel(SelLogChannelName);
-			if (!success)
+			if (!ITLogLib.CloseLogChannel(SelLogChannelName))
 			{
 				MsgBoxForFailedMethodCall("CloseLogChannel");
 			}

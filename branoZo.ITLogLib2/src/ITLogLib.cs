@@ -81,8 +81,7 @@ namespace branoZo.ITLogLib2
 		public ITLogMsg CreateLogMsg(string Module, string Case, ITLogLevel LogLevel)
 		{
 			// Messages created here carry this channel's name, so they are routed to this channel.
-			string ChannelName = m_Name;
-			return new ITLogMsg(Module, Case, LogLevel, ChannelName);
+			return new ITLogMsg(Module, Case, LogLevel, m_Name);
 		}
 
 		unsafe StdString* m_pNameAsCxxString;
@@ -205,7 +204,7 @@ namespace branoZo.ITLogLib2
 				Send();
 			}
 			NativeMethodsITLogLib2.ITLogMsg_dtor(m_pLogMsgCxx);
-			NativeMethodsITLogLib2.delete((void*)m_pLogMsgCxx);
+			NativeMethodsITLogLib2.delete(m_pLogMsgCxx);
 		}
 
 		/// <summary>
@@ -254,7 +253,7 @@ namespace branoZo.ITLogLib2
 			{
 				if(!bConstructed)
 				{
-					NativeMethodsITLogLib2.delete((void*)pNewUnsafeITLogMsg);
+					NativeMethodsITLogLib2.delete(pNewUnsafeITLogMsg);
 				}
 			}
 			m_pLogMsgCxx = pObj;
