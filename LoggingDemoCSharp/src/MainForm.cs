@@ -920,7 +920,7 @@ namespace LoggingDemoCSharp
 				
 			// reuse message object (neede here for parameter adding)
 			ITLogMsg msg = new ITLogMsg();
-			bool bSuccess = false;
+			bool bAddParamFailed = false;
 
 			// One ITLogMsg is reused for all 10 messages. Create is called at the top of every
 			// iteration so that each message starts from fresh data.
@@ -936,16 +936,16 @@ namespace LoggingDemoCSharp
 				// starts on a new line.
 				msg.Add(i + CrLf);
 
-				SetTrueIfTrue(ref bSuccess, !msg.AddParam("Param_vn", "nothing shown", false, false));
+				SetTrueIfTrue(ref bAddParamFailed, !msg.AddParam("Param_vn", "nothing shown", false, false));
 				msg.Add(CrLf);
             
-				SetTrueIfTrue(ref bSuccess, !msg.AddParam("Param_vN", "name shown", false, true));
+				SetTrueIfTrue(ref bAddParamFailed, !msg.AddParam("Param_vN", "name shown", false, true));
 				msg.Add(CrLf);
             
-				SetTrueIfTrue(ref bSuccess, !msg.AddParam("Param_Vn", "value shown", true, false));
+				SetTrueIfTrue(ref bAddParamFailed, !msg.AddParam("Param_Vn", "value shown", true, false));
 				msg.Add(CrLf);
 
-				SetTrueIfTrue(ref bSuccess, !msg.AddParam("Param_VN", "all shown", true, true));
+				SetTrueIfTrue(ref bAddParamFailed, !msg.AddParam("Param_VN", "all shown", true, true));
 
 				if (!chkboxForgetToCallSend.Checked)
 				{
@@ -957,7 +957,7 @@ namespace LoggingDemoCSharp
 			// The flag is set when any AddParam call returns false. Since SetTrueIfTrue never
 			// clears it, one failure in any of the 10 iterations is enough to show the box once,
 			// after the loop.
-			if (bSuccess)
+			if (bAddParamFailed)
 			{
 				MsgBoxForFailedMethodCall("AddParam");
 			}
